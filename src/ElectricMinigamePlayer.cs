@@ -35,7 +35,7 @@ public class ElectricMinigamePlayer : MonoBehaviour {
         Vector3 moveVector = Vector3.zero;
 
         moveVector.x = Input.GetAxis("Horizontal");
-        moveVector.z = Input.GetAxis("Vertical");
+        moveVector.y = Input.GetAxis("Vertical");
 
         if (moveVector.magnitude > 1f)
         {

@@ -106,7 +106,7 @@ namespace HackmeGameUtils
 		/// <summary>
 		/// Returns only direct children, including inactive ones.
 		/// </summary>
-		public static List<GameObject> childrenGameObjects(GameObject parent)
+		public static List<GameObject> childrenGameObjects(this GameObject parent)
 		{
 			return (from x in parent.GetComponentsInChildren<Transform>(true)
 			select x.gameObject).ToList<GameObject>().FindAll((GameObject obj) => obj.transform.parent == parent.transform);
@@ -151,7 +151,7 @@ namespace HackmeGameUtils
 			yield break;
 		}
 
-		public static IEnumerator loadScene(string name, bool saveCurrentScene, Action callback = null, Action<float> progressCallback = null)
+		public static IEnumerator loadScene(string name, bool saveCurrentScene = false, Action callback = null, Action<float> progressCallback = null)
 		{
 			// When saveCurrentScene is true, the scene loads additively and the current scene
 			// stays loaded.

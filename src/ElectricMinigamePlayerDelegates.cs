@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public delegate void ElectricMinigamePlayerActionEnter(GameObject gameObject);
+
+public delegate void ElectricMinigamePlayerTouch();

@@ -1,0 +1,7 @@
+public enum RuleLogicMinigameType
+{
+	AND,
+	OR,
+	NOT,
+	SIMPLE
+}
