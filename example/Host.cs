@@ -163,7 +163,8 @@ public static class Host
 
 	/// <summary>
 	/// The screen in words: the active scene, then each active object with its text, position,
-	/// sprite, bar offset, disabled button and true animator bools.
+	/// colour (blue or gray when not white), hidden graphics, sprite, bar offset, disabled button and
+	/// true animator bools.
 	/// </summary>
 	private static void show()
 	{
@@ -182,6 +183,10 @@ public static class Host
 			if (gameObject.transform is RectTransform bar && bar.offsetMax.x != 0f)
 			{
 				line += " offsetMax " + bar.offsetMax;
+			}
+			foreach (Graphic graphic in gameObject.GetComponents<Graphic>())
+			{
+				line += graphic.enabled ? (graphic.color == Color.white ? string.Empty : " " + (graphic.color == Colors.ModificationBlueImproved ? "blue" : "gray")) : " (" + graphic.GetType().Name.ToLower() + " off)";
 			}
 			if (gameObject.GetComponent<Image>() != null && gameObject.GetComponent<Image>().sprite != null)
 			{

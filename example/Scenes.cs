@@ -134,7 +134,10 @@ public static class Scenes
 		GameObject[] parents = { first, first, not, second, second };
 		for (int i = 0; i < parents.Length; i++)
 		{
-			GameObject leaf = node("leafNode" + (i + 1), parents[i], RuleLogicMinigameType.SIMPLE);
+			GameObject leaf = make("leafNode" + (i + 1), parents[i]);
+			make("line", leaf).AddComponent<Image>();
+			leaf.AddComponent<Image>();
+			leaf.AddComponent<NodeLogicMinigame>().parents = new List<NodeLogicMinigame>();
 			leaf.AddComponent<Button>().onClick.AddListener(game.clickLeaf);
 		}
 	}
