@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Common.Models;
 using HackmeGameUtils;
 using Screens.Levels.Managers;
@@ -28,11 +30,27 @@ public static class Host
 		Level.CurrentLevel = Scenes.newLevel();
 		SceneManager.LoadSceneAsync("Level", LoadSceneMode.Single);
 		Engine.step(frameLength);
+		if (sceneName != "Level")
+		{
+			openScene(sceneName);
+		}
+	}
+
+	/// <summary>
+	/// Opens a scene over the active one as the game does: UserModification through its Show,
+	/// others loaded additively the first time, then made active.
+	/// </summary>
+	private static void openScene(string sceneName)
+	{
 		if (sceneName == "UserModification")
 		{
 			UserModificationManager.Show(LevelManager.currentManager);
 		}
-		else if (sceneName != "Level")
+		else if (SceneManager.GetSceneByName(sceneName).buildIndex != -1)
+		{
+			Utils.changeActiveSceneToSceneWithName(sceneName);
+		}
+		else
 		{
 			LevelManager.currentManager.StartCoroutine(Utils.loadScene(sceneName, true, () => Utils.changeActiveSceneToSceneWithName(sceneName)));
 		}
@@ -53,7 +71,7 @@ public static class Host
 				click(words[1]);
 				break;
 			case "wait":
-				Engine.run(number(words[1]), frameLength);
+				wait(number(words[1]));
 				break;
 			case "open":
 				open(words[1]);
@@ -87,6 +105,24 @@ public static class Host
 		}
 	}
 
+	/// <summary>
+	/// Runs frames at the pace of the clock, as the engine does, so that builds timed by the
+	/// date finish too.
+	/// </summary>
+	private static void wait(float seconds)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int frame = 1; frame * frameLength < seconds + 1e-4f; frame++)
+		{
+			Engine.step(frameLength);
+			int ahead = (int)(frame * frameLength * 1000f - clock.ElapsedMilliseconds);
+			if (ahead > 0)
+			{
+				Thread.Sleep(ahead);
+			}
+		}
+	}
+
 	private static float number(string text)
 	{
 		return float.Parse(text, CultureInfo.InvariantCulture);
@@ -114,10 +150,15 @@ public static class Host
 
 	/// <summary>
 	/// What the level does when a house is tapped: shows the minigame, hands it callbacks that
-	/// print the result and hide it, and resets it for the house.
+	/// print the result and hide it, and resets it for the house. Any other name is a scene to open.
 	/// </summary>
 	private static void open(string name)
 	{
+		if (SceneManager.GetSceneByName("Level").GetRootGameObjects().All(root => root.transform.Find("Minigames/" + name) == null))
+		{
+			openScene(name);
+			return;
+		}
 		GameObject gameObject = find(name, false);
 		Minigame game = gameObject.GetComponent<Minigame>();
 		gameObject.SetActive(true);

@@ -226,7 +226,7 @@ public static class Scenes
 			GameObject skin = button(i.ToString(), skins, manager.tapSkinButton);
 			label("Price", skin);
 			make("Select", skin);
-			make("Sold", skin);
+			make("Sold", skin).SetActive(false);
 			manager.skinButtons.Add(skin);
 			manager.skinExamples.Add(make("skin" + i, skinExamples));
 		}
