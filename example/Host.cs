@@ -154,7 +154,7 @@ public static class Host
 	/// </summary>
 	private static void open(string name)
 	{
-		if (SceneManager.GetSceneByName("Level").GetRootGameObjects().All(root => root.transform.Find("Minigames/" + name) == null))
+		if (!objects(SceneManager.GetSceneByName("Level")).Any(g => path(g) == "Minigames/" + name))
 		{
 			openScene(name);
 			return;
@@ -176,7 +176,8 @@ public static class Host
 		minigame.SetActive(false);
 	}
 
-	private static GameObject find(string name, bool activeOnly)
+	/// <summary>An object NAME (a name or the end of a path) in the active scene or in Level.</summary>
+	public static GameObject find(string name, bool activeOnly)
 	{
 		IEnumerable<GameObject> all = objects(SceneManager.GetActiveScene()).Concat(objects(SceneManager.GetSceneByName("Level")));
 		GameObject found = all.FirstOrDefault(g => (!activeOnly || g.activeInHierarchy) && matches(g, name));

@@ -86,7 +86,7 @@ public static class Scenes
 		background.AddComponent<SpriteRenderer>().sortingLayerName = "Background";
 		make("MenPooler").AddComponent<MenPooler>().background = background;
 		GameObject canvas = make("Minigames");
-		canvas.AddComponent<Canvas>();
+		canvas.AddComponent<Canvas>().sortingOrder = 10;
 		buildPassword(canvas);
 		buildLogic(canvas);
 		buildElectric(canvas);
@@ -120,6 +120,8 @@ public static class Scenes
 			markerTransform.anchoredPosition = new Vector2(-200f + 400f * (pass <= 1f ? pass : 2f - pass), 0f);
 		};
 		game.submitButton = button("submit", game.gameObject, game.tapStop);
+		game.submitButton.GetComponent<RectTransform>().sizeDelta = new Vector2(200f, 60f);
+		game.submitButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -120f);
 	}
 
 	/// <summary>An AND root over two AND/OR gates and a NOT/SIMPLE gate, five leaves.</summary>
