@@ -93,9 +93,9 @@ public class ScreenTests : GameTest
 		Host.start("Modification");
 		execute("click shop");
 		Assert.Equal("Shop", SceneManager.GetActiveScene().name);
-		// The return from the shop is the first of five returns without an ad.
+		// The opening and the return from the shop are the first of five activations without an ad.
 		execute("open Modification");
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 3; i++)
 		{
 			execute("click continue", "open Modification");
 		}
