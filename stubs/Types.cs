@@ -165,11 +165,6 @@ namespace UnityEngine
 	{
 		private static System.Random generator = new System.Random();
 
-		public static void InitState(int seed)
-		{
-			generator = new System.Random(seed);
-		}
-
 		/// <summary>Both ends included.</summary>
 		public static float Range(float minInclusive, float maxInclusive)
 		{
