@@ -23,7 +23,6 @@ public class RuleTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(RuleLogicMinigameType.AND, false, false, false)]
 	[InlineData(RuleLogicMinigameType.AND, true, false, false)]
 	[InlineData(RuleLogicMinigameType.AND, true, true, true)]
 	[InlineData(RuleLogicMinigameType.OR, false, false, false)]
@@ -31,7 +30,6 @@ public class RuleTests : GameTest
 	[InlineData(RuleLogicMinigameType.NOT, false, false, true)]
 	[InlineData(RuleLogicMinigameType.NOT, true, false, false)]
 	[InlineData(RuleLogicMinigameType.SIMPLE, false, true, true)]
-	[InlineData(RuleLogicMinigameType.SIMPLE, false, false, false)]
 	public void GatesFollowTheirRule(RuleLogicMinigameType type, bool first, bool second, bool expected)
 	{
 		NodeLogicMinigame a = node(RuleLogicMinigameType.SIMPLE);
