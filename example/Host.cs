@@ -46,13 +46,9 @@ public static class Host
 		{
 			UserModificationManager.Show(LevelManager.currentManager);
 		}
-		else if (SceneManager.GetSceneByName(sceneName).buildIndex != -1)
-		{
-			Utils.changeActiveSceneToSceneWithName(sceneName);
-		}
 		else
 		{
-			LevelManager.currentManager.StartCoroutine(Utils.loadScene(sceneName, true, () => Utils.changeActiveSceneToSceneWithName(sceneName)));
+			Utils.showScene(LevelManager.currentManager, sceneName);
 		}
 		Engine.step(frameLength);
 		Engine.step(frameLength);

@@ -170,5 +170,19 @@ namespace HackmeGameUtils
 			}
 			yield break;
 		}
+
+		/// <summary>
+		/// Opens the scene with that name over the active one: made active at once when it is
+		/// loaded, else loaded additively by creator first.
+		/// </summary>
+		public static void showScene(MonoBehaviour creator, string name)
+		{
+			if (SceneManager.GetSceneByName(name).buildIndex != -1)
+			{
+				Utils.changeActiveSceneToSceneWithName(name);
+				return;
+			}
+			creator.StartCoroutine(Utils.loadScene(name, true, () => Utils.changeActiveSceneToSceneWithName(name)));
+		}
 	}
 }
