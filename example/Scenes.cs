@@ -155,7 +155,7 @@ public static class Scenes
 		}
 		else
 		{
-			gameObject.AddComponent<Text>();
+			gameObject.AddComponent<Text>().text = type.ToString();
 		}
 		NodeLogicMinigame node = gameObject.AddComponent<NodeLogicMinigame>();
 		node.ruleType = type;

@@ -1,5 +1,5 @@
 // Stand-in for the game engine's value types and static services (not the engine itself):
-// vectors, rects, colours, maths, random, time, input, logging and the save folder.
+// vectors, rects, colours, maths, random, time, input, logging, the save folder and the system language.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -219,6 +219,21 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string persistentDataPath { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "persistent");
+
+		/// <summary>The device's language, from the process's UI culture.</summary>
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				return System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ru" ? SystemLanguage.Russian : SystemLanguage.English;
+			}
+		}
+	}
+
+	public enum SystemLanguage
+	{
+		English,
+		Russian
 	}
 
 	public class HideInInspector : Attribute

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Common.Managers
 {
 	/// <summary>
-	/// Texts by key from Resources/Localization/&lt;language&gt;.txt, one key=value a line; English
-	/// first.
+	/// Texts by key from Resources/Localization/&lt;language&gt;.txt, one key=value a line; the
+	/// system language first, Russian or else English.
 	/// </summary>
 	public class LocalizationManager
 	{
@@ -19,7 +19,7 @@ namespace Common.Managers
 
 		private LocalizationManager()
 		{
-			language = "en";
+			language = Application.systemLanguage == SystemLanguage.Russian ? "ru" : "en";
 		}
 
 		/// <summary>
