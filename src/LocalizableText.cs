@@ -17,13 +17,13 @@ public class LocalizableText : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A non-null key replaces the Text's current content as the lookup key. The prefix is added
+	/// A non-empty key replaces the Text's current content as the lookup key. The prefix is added
 	/// after uppercasing, so it is neither localized nor uppercased.
 	/// </summary>
 	public void updateText()
 	{
 		string text = base.GetComponent<Text>().text;
-		if (this.key != null)
+		if (!string.IsNullOrEmpty(this.key))
 		{
 			text = this.key;
 		}

@@ -123,7 +123,7 @@ public class Minigame: MonoBehaviour
         {
             countSeconds--;
             timeLabel.GetComponent<Text>().text = countSeconds.ToString();
-            if (countSeconds == 0)
+            if (countSeconds <= 0)
             {
                 endGame(false);
             }

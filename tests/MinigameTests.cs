@@ -175,6 +175,15 @@ public class MinigameTests : GameTest
 	}
 
 	[Fact]
+	public void ElectricFirstOpenedAtFullInfectionLosesWhenItsTimeIsOut()
+	{
+		Level.CurrentLevel.countInfected = 100;
+		execute("open Electric");
+		Engine.run(1f);
+		Assert.Contains("[minigame] Electric lost", output.ToString());
+	}
+
+	[Fact]
 	public void TimeIsClampedAndRaisedByCodes()
 	{
 		Level.CurrentLevel.countInfected = 95;

@@ -24,6 +24,9 @@ public class ScreenTests : GameTest
 		execute("click wifi", "click buy");
 		Assert.Equal("900$", text("money"));
 		Assert.True(find("timer").activeSelf);
+		// One build at a time: a second purchase is refused while Wi-Fi builds.
+		execute("click codes", "click code1", "click buy", "click propagation", "click wifi");
+		Assert.Equal("900$", text("money"));
 		Level.CurrentLevel.virus.ProgressingAbility.dateFinish = DateTime.Now;
 		Engine.run(1f);
 		Assert.Equal(1, Level.CurrentLevel.virus.propagation.wifi.currentLevel);
@@ -126,12 +129,16 @@ public class ScreenTests : GameTest
 		execute("click buy");
 		Assert.Equal("90", text("bitcoins"));
 		Assert.Equal("7", text("boostPrice"));
+		// The build and its fee are saved for the next start.
+		Assert.Equal(7, new UserManager().currentUser.modification.ProgressingAbility.priceSkip);
 		UserManager.SharedManager.currentUser.modification.makeProgressingAbility(true);
 		UserManager.SharedManager.currentUser.modification.firstMinigame.speedPlayer.currentLevel = 2;
 		execute("click thirdMinigame", "click firstMinigame");
 		// 1800 s shows as 31 minutes, 7200 s as 2 hours.
 		Assert.Equal("31 min", text("card/duration"));
 		execute("click buy");
+		Assert.Equal("19", text("boostPrice"));
+		execute("click firewallsHidden", "click buy");
 		Assert.Equal("19", text("boostPrice"));
 		UserManager.SharedManager.currentUser.modification.firstMinigame.speedPlayer.currentLevel = 3;
 		execute("click thirdMinigame", "click firstMinigame");
@@ -188,6 +195,12 @@ public class ScreenTests : GameTest
 		Assert.Equal("Exit", text("exit"));
 		LocalizationManager.SharedManager.language = "ru";
 		Assert.Equal("Выход", text("exit"));
+		// A label with an empty key is looked up by its own text.
+		GameObject label = new GameObject("label");
+		label.AddComponent<Text>().text = "pause.exit";
+		label.AddComponent<LocalizableText>().key = string.Empty;
+		Engine.step(0.02f);
+		Assert.Equal("Выход", label.GetComponent<Text>().text);
 		Assert.Equal("no.such.key", LocalizationManager.SharedManager.getLocalizeStringByKey("no.such.key"));
 	}
 

@@ -326,8 +326,9 @@ namespace Screens.Modification.Managers
         public virtual void buyClick()
         {
             // selectedAbility is only set by updateCardInfo for an ability below max level. It can
-            // still point to the last such ability after a maxed one is shown.
-            if (selectedAbility == null)
+            // still point to the last such ability after a maxed one is shown. One build runs at a
+            // time, so nothing is bought while another is in progress.
+            if (selectedAbility == null || currentModificationObject.ProgressingAbility != null)
             {
                 return;
             }

@@ -77,7 +77,10 @@ namespace Screens.UserModification.Managers
 			this.updateCurrentExample();
 			// This scene stays loaded while hidden, so the handler must be removed in OnDestroy.
 			SceneManager.activeSceneChanged += this.activeSceneChanged;
-			this.priceSkipDevLabel.GetComponent<Text>().text = this.boostDevPrice.ToString("N0");
+			if (this.currentModificationObject.ProgressingAbility == null)
+			{
+				this.priceSkipDevLabel.GetComponent<Text>().text = this.boostDevPrice.ToString("N0");
+			}
 			this.updateSkinViews();
 			UserManager.SharedManager.currentUser.modification.makeProgressingAbility(false);
 		}
@@ -349,12 +352,14 @@ namespace Screens.UserModification.Managers
 			}
 			else
 			{
+				Common.Models.ProgressingAbility previousAbility = this.currentModificationObject.ProgressingAbility;
 				base.buyClick();
-				if (this.currentModificationObject.ProgressingAbility != null)
+				if (this.currentModificationObject.ProgressingAbility != null && this.currentModificationObject.ProgressingAbility != previousAbility)
 				{
 					Common.Models.Ability abilityByName = this.currentModificationObject.getAbilityByName(this.selectedNameTab, this.selectedNameAbility);
 					// currentLevel is the level reached by this purchase.
 					this.currentModificationObject.ProgressingAbility.priceSkip = this.skipPrices[abilityByName.currentLevel];
+					UserManager.SharedManager.saveCurrentUser();
 					this.updateMainInfo();
 				}
 			}
