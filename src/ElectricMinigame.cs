@@ -25,7 +25,7 @@ public class ElectricMinigame : Minigame
 	protected override void setup()
 	{
 		base.setup();
-		((Component)this.player).gameObject.GetComponent<Image>().sprite = UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.image;
+		this.player.gameObject.GetComponent<Image>().sprite = UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.image;
 		this.type = MinigameType.Electric;
 		// A minimumTime of 0 means unset, so 15 is used.
 		if (this.minimumTime == 0)
@@ -51,37 +51,37 @@ public class ElectricMinigame : Minigame
 	{
 		base.resetGame(house);
 		Vector2 anchoredPosition = this.beginPoints[Random.Range(0, this.beginPoints.Count)].anchoredPosition;
-		((Component)this.player).gameObject.GetComponent<RectTransform>().anchoredPosition = anchoredPosition;
-		foreach (GameObject gameObject in this.pointObjects)
+		this.player.gameObject.GetComponent<RectTransform>().anchoredPosition = anchoredPosition;
+		foreach (GameObject point in this.pointObjects)
 		{
-			gameObject.SetActive(true);
+			point.SetActive(true);
 		}
-		foreach (GameObject gameObject2 in this.enemyWalls)
+		foreach (GameObject wall in this.enemyWalls)
 		{
-			gameObject2.SetActive(true);
+			wall.SetActive(true);
 		}
 		// The fraction is truncated, so 0.25 with 10 walls hides 2. Each pick is made from walls
 		// still active, so every hidden wall is different.
-		int num = (int)(UserManager.SharedManager.currentUser.modification.thirdMinigame.wallsHidden.procentHidden * (float)this.enemyWalls.Count);
-		for (int i = 0; i < num; i++)
+		int countHiddenWalls = (int)(UserManager.SharedManager.currentUser.modification.thirdMinigame.wallsHidden.procentHidden * this.enemyWalls.Count);
+		for (int i = 0; i < countHiddenWalls; i++)
 		{
-			List<GameObject> list4 = this.enemyWalls.FindAll((GameObject obj) => obj.activeInHierarchy);
-			if (list4.Count == 0)
+			List<GameObject> activeWalls = this.enemyWalls.FindAll((GameObject obj) => obj.activeInHierarchy);
+			if (activeWalls.Count == 0)
 			{
 				break;
 			}
-			list4[Random.Range(0, list4.Count)].SetActive(false);
+			activeWalls[Random.Range(0, activeWalls.Count)].SetActive(false);
 		}
 		// Point objects are thinned the same way, using firewallsHidden.
-		int num2 = (int)(UserManager.SharedManager.currentUser.modification.thirdMinigame.firewallsHidden.procentHidden * (float)this.pointObjects.Count);
-		for (int j = 0; j < num2; j++)
+		int countHiddenPoints = (int)(UserManager.SharedManager.currentUser.modification.thirdMinigame.firewallsHidden.procentHidden * this.pointObjects.Count);
+		for (int j = 0; j < countHiddenPoints; j++)
 		{
-			List<GameObject> list2 = this.pointObjects.FindAll((GameObject obj) => obj.activeInHierarchy);
-			if (list2.Count == 0)
+			List<GameObject> activePoints = this.pointObjects.FindAll((GameObject obj) => obj.activeInHierarchy);
+			if (activePoints.Count == 0)
 			{
 				break;
 			}
-			list2[Random.Range(0, list2.Count)].SetActive(false);
+			activePoints[Random.Range(0, activePoints.Count)].SetActive(false);
 		}
 	}
 

@@ -34,32 +34,32 @@ public class MenPooler : MonoBehaviour
 	/// </summary>
 	public GameObject pooledObject()
 	{
-		GameObject gameObject = this.pooledObjects.Find((GameObject obj) => !obj.activeInHierarchy);
-		if (gameObject == null)
+		GameObject figure = this.pooledObjects.Find((GameObject obj) => !obj.activeInHierarchy);
+		if (figure == null)
 		{
 			this.increasePool(100);
-			gameObject = this.pooledObjects[this.pooledObjects.Count - 1];
+			figure = this.pooledObjects[this.pooledObjects.Count - 1];
 		}
-		gameObject.SetActive(true);
-		return gameObject;
+		figure.SetActive(true);
+		return figure;
 	}
 
 	private void increasePool(int count)
 	{
-		int num = this.amountPool;
+		int firstNewIndex = this.amountPool;
 		this.amountPool += count;
-		for (int i = num; i < this.amountPool; i++)
+		for (int i = firstNewIndex; i < this.amountPool; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Man", typeof(GameObject))) as GameObject;
-			gameObject.transform.parent = this.background.transform;
+			GameObject figure = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Man", typeof(GameObject))) as GameObject;
+			figure.transform.parent = this.background.transform;
 			// Index 0 puts each figure first among the background's children.
-			gameObject.transform.SetSiblingIndex(0);
-			gameObject.layer = this.background.layer;
-			gameObject.GetComponent<SpriteRenderer>().sortingLayerName = this.background.GetComponent<SpriteRenderer>().sortingLayerName;
-			gameObject.GetComponent<SpriteRenderer>().sortingOrder = 1;
-			this.pooledObjects.Add(gameObject);
-			gameObject.transform.localScale = new Vector3(this.scale, this.scale);
-			gameObject.SetActive(false);
+			figure.transform.SetSiblingIndex(0);
+			figure.layer = this.background.layer;
+			figure.GetComponent<SpriteRenderer>().sortingLayerName = this.background.GetComponent<SpriteRenderer>().sortingLayerName;
+			figure.GetComponent<SpriteRenderer>().sortingOrder = 1;
+			this.pooledObjects.Add(figure);
+			figure.transform.localScale = new Vector3(this.scale, this.scale);
+			figure.SetActive(false);
 		}
 	}
 }
