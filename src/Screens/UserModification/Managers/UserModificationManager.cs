@@ -134,30 +134,30 @@ namespace Screens.UserModification.Managers
 			}
 			foreach (int id in UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.availableIdSkins)
 			{
-				this.updateSkivView(id);
+				this.updateSkinView(id);
 			}
 		}
 
 		/// <summary>
 		/// id indexes both skinButtons and the configured skins.
 		/// </summary>
-		private void updateSkivView(int id)
+		private void updateSkinView(int id)
 		{
 			GameObject buttonObj = this.skinButtons[id];
-			List<GameObject> list = HackmeGameUtils.Utils.childrenGameObjects(buttonObj);
+			List<GameObject> children = HackmeGameUtils.Utils.childrenGameObjects(buttonObj);
 			if (UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.selectedIdSkin == id)
 			{
-				list.Find((GameObject obj) => obj.name == "Select").SetActive(true);
+				children.Find((GameObject obj) => obj.name == "Select").SetActive(true);
 			}
 			else
 			{
-				list.Find((GameObject obj) => obj.name == "Select").SetActive(false);
+				children.Find((GameObject obj) => obj.name == "Select").SetActive(false);
 			}
-			GameObject gameObject = list.Find((GameObject obj) => obj.name == "Price");
-			GameObject gameObject2 = list.Find((GameObject obj) => obj.name == "Sold");
-			bool flag = UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.availableIdSkins.Contains(id);
-			gameObject.SetActive(!flag);
-			gameObject2.SetActive(flag);
+			GameObject priceView = children.Find((GameObject obj) => obj.name == "Price");
+			GameObject soldView = children.Find((GameObject obj) => obj.name == "Sold");
+			bool isOwned = UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.availableIdSkins.Contains(id);
+			priceView.SetActive(!isOwned);
+			soldView.SetActive(isOwned);
 		}
 
 		protected override void selectFirstAvailableAbility()
@@ -192,29 +192,27 @@ namespace Screens.UserModification.Managers
 
 		protected override void updateCurrentExample()
 		{
-			foreach (object obj in this.examplesPanel.transform)
+			foreach (Transform tabExamples in this.examplesPanel.transform)
 			{
-				Transform transform = (Transform)obj;
 				// Tab and ability names are matched to child names without regard to case.
-				if (transform.name.ToLower() == this.selectedNameTab.ToLower())
+				if (tabExamples.name.ToLower() == this.selectedNameTab.ToLower())
 				{
-					transform.gameObject.SetActive(true);
-					foreach (object obj2 in transform)
+					tabExamples.gameObject.SetActive(true);
+					foreach (Transform example in tabExamples)
 					{
-						Transform transform2 = (Transform)obj2;
-						if (this.selectedNameAbility != null && this.selectedNameAbility.ToLower() == transform2.gameObject.name.ToLower())
+						if (this.selectedNameAbility != null && this.selectedNameAbility.ToLower() == example.gameObject.name.ToLower())
 						{
-							transform2.gameObject.SetActive(true);
+							example.gameObject.SetActive(true);
 						}
 						else
 						{
-							transform2.gameObject.SetActive(false);
+							example.gameObject.SetActive(false);
 						}
 					}
 				}
 				else
 				{
-					transform.gameObject.SetActive(false);
+					tabExamples.gameObject.SetActive(false);
 				}
 			}
 		}
@@ -241,11 +239,11 @@ namespace Screens.UserModification.Managers
 		/// </summary>
 		private string getTimeStringBySeconds(int countSeconds)
 		{
-			int num = countSeconds / 60 + 1;
-			string text = num.ToString("N0") + " " + LocalizationManager.SharedManager.getLocalizeStringByKey("usermodif.min");
-			if (num > 60)
+			int countMinutes = countSeconds / 60 + 1;
+			string text = countMinutes.ToString("N0") + " " + LocalizationManager.SharedManager.getLocalizeStringByKey("usermodif.min");
+			if (countMinutes > 60)
 			{
-				text = (num / 60).ToString("N0") + " " + LocalizationManager.SharedManager.getLocalizeStringByKey("usermodif.hour");
+				text = (countMinutes / 60).ToString("N0") + " " + LocalizationManager.SharedManager.getLocalizeStringByKey("usermodif.hour");
 			}
 			return text;
 		}
@@ -263,8 +261,8 @@ namespace Screens.UserModification.Managers
 			SoundManager.SharedManager.playClick();
 			// Button names are 1-based skin numbers, so "3" selects id 2. int.Parse throws if the
 			// name is not a number.
-			int obj = int.Parse(EventSystem.current.currentSelectedGameObject.name) - 1;
-			this.selectSkinWithId(obj);
+			int id = int.Parse(EventSystem.current.currentSelectedGameObject.name) - 1;
+			this.selectSkinWithId(id);
 			this.updateAbilitesSelecting();
 		}
 
@@ -290,8 +288,8 @@ namespace Screens.UserModification.Managers
 				int selectedIdSkin = UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.selectedIdSkin;
 				UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.selectedIdSkin = id;
 				UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.updateSprite();
-				this.updateSkivView(id);
-				this.updateSkivView(selectedIdSkin);
+				this.updateSkinView(id);
+				this.updateSkinView(selectedIdSkin);
 			}
 			else
 			{
@@ -333,19 +331,19 @@ namespace Screens.UserModification.Managers
 					}
 					return;
 				}
-				int num = Config.UserModification.SharedConfig.thirdMinigame.skins.IndexOf((Config.SkinAbility)this.selectedAbility);
+				int skinId = Config.UserModification.SharedConfig.thirdMinigame.skins.IndexOf((Config.SkinAbility)this.selectedAbility);
 				// An already owned skin is never charged twice.
-				if (UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.availableIdSkins.Contains(num))
+				if (UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.availableIdSkins.Contains(skinId))
 				{
 					return;
 				}
-				this.sendAnalytics(this.selectedAbility.prices[0], "skin-" + num.ToString());
+				this.sendAnalytics(this.selectedAbility.prices[0], "skin-" + skinId.ToString());
 				this.objectWithMoney.CountMoney -= this.selectedAbility.prices[0];
-				UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.addSkinId(num);
+				UserManager.SharedManager.currentUser.modification.thirdMinigame.skinPlayer.addSkinId(skinId);
 				this.updateMainInfo();
 				// Runs after addSkinId, so it takes the owned branch and equips the new skin at
 				// once.
-				this.selectSkinWithId(num);
+				this.selectSkinWithId(skinId);
 				// Saved only after the money change and the new skin are both applied.
 				UserManager.SharedManager.saveCurrentUser();
 				SoundManager.SharedManager.playBuyModification();
