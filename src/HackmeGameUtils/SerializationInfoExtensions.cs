@@ -10,18 +10,16 @@ namespace HackmeGameUtils
 		/// </summary>
 		public static bool TryGetValue<T>(this SerializationInfo serializationInfo, string name, out T value)
 		{
-			bool result;
 			try
 			{
-				value = (T)((object)serializationInfo.GetValue(name, typeof(T)));
-				result = true;
+				value = (T)serializationInfo.GetValue(name, typeof(T));
+				return true;
 			}
 			catch
 			{
 				value = default(T);
-				result = false;
+				return false;
 			}
-			return result;
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace HackmeGameUtils
 		public static IList<T> Clone<T>(this IList<T> listToClone) where T : ICloneable
 		{
 			return (from item in listToClone
-			select (T)((object)item.Clone())).ToList<T>();
+			select (T)item.Clone()).ToList<T>();
 		}
 
 		/// <summary>
@@ -72,15 +72,14 @@ namespace HackmeGameUtils
 			return list.FindAll(delegate(RaycastResult obj)
 			{
 				int layerValueFromID = SortingLayer.GetLayerValueFromID(obj.sortingLayer);
-				bool flag = layerValueFromID > sortLayer;
-				return flag || (layerValueFromID == sortLayer && obj.sortingOrder > sprite.sortingOrder);
+				return layerValueFromID > sortLayer || (layerValueFromID == sortLayer && obj.sortingOrder > sprite.sortingOrder);
 			}).Count > 0;
 		}
 
-		public static void activateScene(Scene scene, bool disactiveElements = false)
+		public static void activateScene(Scene scene, bool activeElements = false)
 		{
 			SceneManager.SetActiveScene(scene);
-			if (disactiveElements)
+			if (activeElements)
 			{
 				foreach (GameObject gameObject in scene.GetRootGameObjects())
 				{
