@@ -119,11 +119,11 @@ public class LogicMinigame : Minigame
 		minCountEnableForWin = 0;
 		while (minCountEnableForWin <= 0) {
 			foreach (var node in ruleNodes) {
-				int countOfArray = UnityEngine.Random.Range (0, 2);
+				int ruleIndex = UnityEngine.Random.Range (0, 2);
 				if (node.ruleType == RuleLogicMinigameType.AND || node.ruleType == RuleLogicMinigameType.OR) {
-					node.ruleType = countOfArray == 0 ? RuleLogicMinigameType.AND : RuleLogicMinigameType.OR;
+					node.ruleType = ruleIndex == 0 ? RuleLogicMinigameType.AND : RuleLogicMinigameType.OR;
 				} else {
-					node.ruleType = countOfArray == 0 ? RuleLogicMinigameType.NOT : RuleLogicMinigameType.SIMPLE;
+					node.ruleType = ruleIndex == 0 ? RuleLogicMinigameType.NOT : RuleLogicMinigameType.SIMPLE;
 				}
 				node.updateTextToType ();
 			}

@@ -38,9 +38,9 @@ public class NodeLogicMinigame : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		var obje = Utils.childrenGameObjects (this.gameObject).FindAll (obj => obj.name == "line");
-		if (obje!=null) {
-			lines = obje.Select( objec => objec.GetComponent<Image> ()).ToList();
+		var lineObjects = Utils.childrenGameObjects (this.gameObject).FindAll (obj => obj.name == "line");
+		if (lineObjects!=null) {
+			lines = lineObjects.Select( lineObject => lineObject.GetComponent<Image> ()).ToList();
 		}
 		image = this.GetComponent<Image> ();
 		text = this.GetComponent<Text> ();

@@ -56,8 +56,8 @@ public class PasswordMinigame : Minigame
 
             // Each wall is shown at a random x within its parent's width; a width of 400 gives
             // -200..200 around the centre.
-            float anchoredCenterDenom = UnityEngine.Random.Range(-width / 2f, width / 2f);
-            wall.GetComponent<RectTransform>().anchoredPosition = new Vector2(anchoredCenterDenom, wall.GetComponent<RectTransform>().anchoredPosition.y);
+            float positionX = UnityEngine.Random.Range(-width / 2f, width / 2f);
+            wall.GetComponent<RectTransform>().anchoredPosition = new Vector2(positionX, wall.GetComponent<RectTransform>().anchoredPosition.y);
         }
 
         // Hides a fraction of the walls, truncated: 0.5 of 5 walls hides 2.

@@ -141,7 +141,7 @@ namespace Screens.Modification.Managers
                 && this.gameObject.scene == SceneManager.GetActiveScene())
             {
                 isInitTutorialObject = true;
-                var prefab = Instantiate(currentTutorialModificationPrefab);
+                Instantiate(currentTutorialModificationPrefab);
             }
         }
 
@@ -460,15 +460,15 @@ namespace Screens.Modification.Managers
             // every ability on the tab is hidden.
             if (Level.CurrentLevel.hiddenAbilities.Contains(buttonAbilities[selectedNameTab][0].name.ToLower()))
             {
-                var object1 = buttonAbilities[selectedNameTab].Find((GameObject obj) => !Level.CurrentLevel.hiddenAbilities.Contains(obj.name.ToLower()));
-                selectAbility(object1.name);
+                var firstShown = buttonAbilities[selectedNameTab].Find((GameObject obj) => !Level.CurrentLevel.hiddenAbilities.Contains(obj.name.ToLower()));
+                selectAbility(firstShown.name);
             }
             else if (selectedNameTab == codesName)
             {
                 // On the codes tab, the first code available on this level is chosen. This throws
                 // if none is available.
-                var object1 = buttonAbilities[selectedNameTab].Find((GameObject obj) => Level.CurrentLevel.availableCodes.Contains(obj.name.ToLower()));
-                selectAbility(object1.name);
+                var firstAvailable = buttonAbilities[selectedNameTab].Find((GameObject obj) => Level.CurrentLevel.availableCodes.Contains(obj.name.ToLower()));
+                selectAbility(firstAvailable.name);
             }
             else
             {
@@ -625,9 +625,9 @@ namespace Screens.Modification.Managers
                 }
             }
 
-            foreach (var n in buttonAbilities.Keys)
+            foreach (var tabName in buttonAbilities.Keys)
             {
-                var abilitiesList = buttonAbilities[n];
+                var abilitiesList = buttonAbilities[tabName];
                 foreach (var abilityObject in abilitiesList)
                 {
                     if (Level.CurrentLevel.hiddenAbilities.Contains(abilityObject.name.ToLower()))
